@@ -41,6 +41,7 @@ public class DataManager  {
 		{
 			Debug.Log(""+PlayerPrefs.HasKey("LevelCompleted"));
 			ds =new DataStore(1,false,false,0);
+			data = "1";
 				PlayerPrefs.SetString("Lvl1",data);
 		UIManager.instance.Levels[1-1].GetComponent<LevelEditor>().levelLock.SetActive(false);
 		// On first run, only level 1 is unlocked and levels 2 to 36 each get an entry.
@@ -77,6 +78,7 @@ public class DataManager  {
 		currentLevel =currentLevel+1; 
 
 		ds =new DataStore(currentLevel,false,false,0);
+		data = currentLevel.ToString();
 		PlayerPrefs.SetString("Lvl" + currentLevel ,data); 
 		}
 		else

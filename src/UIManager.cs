@@ -169,8 +169,8 @@ public class UIManager : MonoBehaviour
 			else
 			{
 				{
-					btnNotificationAds.SetActive(true);
-					btnNotificationNot.SetActive(false);
+					btnNotificationAds.SetActive(false);
+					btnNotificationNot.SetActive(true);
 				}
 			}
         }
@@ -478,6 +478,7 @@ public class UIManager : MonoBehaviour
     public void OnPause()
     {
         Time.timeScale = 0.000001f;
+        flag = false;
         pausePanel.gameObject.SetActive(true);
         inGamePlayPanel.gameObject.SetActive(false);
         AdsScript.AdsScriptIns._ADInterstitialShow();
@@ -583,21 +584,21 @@ public class UIManager : MonoBehaviour
             if (counter > BikeController.score) { counter = BikeController.score; }
             // Star thresholds are strict: above minScore, minScore+500 and minScore+1000. With
             // minScore 400, a score of 1050 earns 2 stars, and exactly 400 earns none.
-            if (counter > minScore[currentLevel - 1])
+            if (counter > minScore[currentLevel - 1] && stars < 1)
             {
                 LevelComplete.instance.stars[0].transform.GetChild(0).gameObject.SetActive(true);
                 LevelComplete.instance.stars[0].transform.GetChild(0).GetComponent<TweenScale>().Play();
                 SoundManger.instance.StarSound();
                 stars = 1;
             }
-            if (counter > minScore[currentLevel - 1] + 500)
+            if (counter > minScore[currentLevel - 1] + 500 && stars < 2)
             {
                 LevelComplete.instance.stars[1].transform.GetChild(0).gameObject.SetActive(true);
                 LevelComplete.instance.stars[1].transform.GetChild(0).GetComponent<TweenScale>().Play();
                 SoundManger.instance.StarSound();
                 stars = 2;
             }
-            if (counter > minScore[currentLevel - 1] + 1000)
+            if (counter > minScore[currentLevel - 1] + 1000 && stars < 3)
             {
                 LevelComplete.instance.stars[2].transform.GetChild(0).gameObject.SetActive(true);
                 LevelComplete.instance.stars[2].transform.GetChild(0).GetComponent<TweenScale>().Play();

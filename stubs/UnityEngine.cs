@@ -274,15 +274,15 @@ namespace UnityEngine
 		}
 	}
 
-	// No sound device here: it keeps whether it plays and prints the change.
+	// No sound device here: it keeps whether it plays and prints each start and stop.
 	public class AudioSource : Behaviour
 	{
 		public bool isPlaying { get; private set; }
 
+		// As Unity's, a source that plays starts again from the beginning.
 		public void Play ()
 		{
-			if (!isPlaying)
-				Debug.Log (name + " plays");
+			Debug.Log (name + (isPlaying ? " restarts" : " plays"));
 			isPlaying = true;
 		}
 

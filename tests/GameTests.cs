@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -177,6 +178,9 @@ public class GameTests
 		Do ("wait 1", "Escape");
 		Assert.True (!Shown (ui.pausePanel) && Shown (ui.inGamePlayPanel));
 		Assert.Equal (1, Time.timeScale);
+		// After an Escape pause that the button ended, the next Escape pauses and stays paused.
+		Do ("Escape", "wait 1", "UIManager.OnContinue", "Escape");
+		Assert.True (Shown (ui.pausePanel));
 	}
 
 	[Fact]
@@ -247,7 +251,8 @@ public class GameTests
 			return;
 		Install ();
 		Ride (1);
-		Do ("score 1050", "UIManager.OnGameComplete", "wait 2");
+		// Each star earned plays its sound once.
+		Assert.Equal (2, Regex.Matches (Do ("score 1050", "UIManager.OnGameComplete", "wait 2"), "starsSound").Count);
 		Assert.Contains ("| levelCompletePanel NextlevelButton instructionPanel | level \"Level 1\" score \"1050\" coins \"0/10\" complete \"1050\" | stars 2 |", Game.State ());
 		Assert.True (SoundManger.instance.starsSound.isPlaying && !SoundManger.instance.engineSound.isPlaying);
 		Assert.Equal (1, PlayerPrefs.GetInt ("LevelCompleted"));
