@@ -66,7 +66,7 @@ public class UIManager : MonoBehaviour
     public static int currentLevel = 0;
     DataStore ds;
     string data;
-	 bool flag = false;
+	 bool escapeCanContinue = false;
 
     public static bool isLeftOrRight = false;
     public int bikeCounter = 0;
@@ -136,19 +136,19 @@ public class UIManager : MonoBehaviour
             if (inGamePlayPanel.gameObject.activeSelf == true)
             {
                 OnPause();
-				// The flag only turns true after this wait, so the same Escape press that pauses
+				// escapeCanContinue only turns true after this wait, so the same Escape press that pauses
 				// cannot also reach the continue check below. With timeScale at 0.000001, the
 				// 0.000001-second wait takes about one real second.
-				StartCoroutine("FalseBooleanValue");
+				StartCoroutine("LetEscapeContinue");
             }
             if (levelPanel.alpha == 1)
             {
                 OnBack();
             }
-            if (pausePanel.gameObject.activeSelf == true && flag == true) 
+            if (pausePanel.gameObject.activeSelf == true && escapeCanContinue == true) 
 			{
 				OnContinue ();
-				flag = false;
+				escapeCanContinue = false;
 			}
 
             if (setting.gameObject.activeSelf == true)
@@ -218,10 +218,10 @@ public class UIManager : MonoBehaviour
         bikeSelectionPanel.gameObject.SetActive(true);
     }
 
-	IEnumerator FalseBooleanValue()
+	IEnumerator LetEscapeContinue()
 	{
 		yield return new WaitForSeconds (0.000001f);
-		flag = true;
+		escapeCanContinue = true;
 	}
 
     public void OnLevelSelect()
@@ -478,7 +478,7 @@ public class UIManager : MonoBehaviour
     public void OnPause()
     {
         Time.timeScale = 0.000001f;
-        flag = false;
+        escapeCanContinue = false;
         pausePanel.gameObject.SetActive(true);
         inGamePlayPanel.gameObject.SetActive(false);
         AdsScript.AdsScriptIns._ADInterstitialShow();
