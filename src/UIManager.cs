@@ -250,7 +250,7 @@ public class UIManager : MonoBehaviour
         levelDisplay.text = "Level " + currentLevel;
 
         // Async Level loading and loading loop         
-        AsyncOperation async = Application.LoadLevelAsync(currentLevelName);
+        Application.LoadLevelAsync(currentLevelName);
         // The bar is driven by elapsed time, not by the load's progress. The loop ends only once
         // the slider reads exactly 1, so the slider must be reset to 0 before each call, as
         // OnNextLevel does.
@@ -342,8 +342,7 @@ public class UIManager : MonoBehaviour
         currentLevelName = "Level" + (Application.loadedLevel+1);
         Debug.Log("OnNext");
         StartCoroutine("LoadLevel");
-        int levecompl = Application.loadedLevel+1;
-        PlayerPrefs.SetInt("Level_Played", levecompl);
+        PlayerPrefs.SetInt("Level_Played", Application.loadedLevel+1);
     }
 
     public void OnBack()
