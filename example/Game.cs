@@ -119,7 +119,7 @@ public static class Game
 		ui.levelScrollView = Add<UIScrollView> ("levelScrollView", ui.levelPanel.transform);
 		ui.levelScrollView.gameObject.AddComponent<SpringPanel> ();
 		ui.Levels = new GameObject[36];
-		for (int i = 0; i < 36; i++) {
+		for (int i = 0; i < ui.Levels.Length; i++) {
 			GameObject button = Add<UIButton> ("Level" + (i + 1), ui.levelScrollView.transform).gameObject;
 			button.transform.localPosition = new Vector3 (1000 * (i / 12) + 150 * (i % 4), -150 * (i % 12 / 4), 0);
 			Add<UILabel> ("label", button.transform).text = "" + (i + 1);
@@ -128,8 +128,8 @@ public static class Game
 		}
 		ui.leftArrow = Add ("leftArrow", ui.levelPanel.transform).transform;
 		ui.rightArrow = Add ("rightArrow", ui.levelPanel.transform).transform;
-		ui.minScore = Enumerable.Range (0, 36).Select (i => 400 + 50 * i).ToArray ();
-		ui.coinsPerLevel = Enumerable.Range (0, 36).Select (i => 10 + i).ToArray ();
+		ui.minScore = Enumerable.Range (0, ui.Levels.Length).Select (i => 400 + 50 * i).ToArray ();
+		ui.coinsPerLevel = Enumerable.Range (0, ui.Levels.Length).Select (i => 10 + i).ToArray ();
 
 		ui.loadingpanel = Add<UIPanel> ("loadingpanel", ui.mainPanel.transform, false);
 		ui.levelDisplay = Add<UILabel> ("levelDisplay", ui.loadingpanel.transform);
@@ -147,7 +147,7 @@ public static class Game
 		ui.levelCompletePanel.alpha = 0;
 		LevelComplete complete = ui.levelCompletePanel.gameObject.AddComponent<LevelComplete> ();
 		complete.score = Add<UILabel> ("score", ui.levelCompletePanel.transform);
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < complete.stars.Length; i++) {
 			complete.stars [i] = Add ("star" + (i + 1), ui.levelCompletePanel.transform);
 			TweenScale grow = Add<TweenScale> ("shine", complete.stars [i].transform, false);
 			grow.from = grow.transform.localScale = Vector3.zero;
