@@ -1,4 +1,4 @@
-// The jobs, played through the example's scene as a player would.
+// What the game does, played through the example's scene as a player would.
 using System;
 using System.IO;
 using System.Reflection;
